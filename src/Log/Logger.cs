@@ -96,6 +96,7 @@ namespace CSharp.Library.Log
             if (_logSection != null)
             {
                 _filter = _logSection.Filter;
+                _path = _logSection.Path;
                 if (string.IsNullOrEmpty(_name))
                 {
                     _name = _logSection.Name;
