@@ -44,7 +44,7 @@ namespace CSharp.Library.Tests
             var web = new WebOperationContextWrapper(WebOperationContext.Current);
             var request = web.IncomingRequest;
             web.OutgoingResponse.Headers["X-Item"] = request.UriTemplateMatch.BoundVariables["id"];
-            web.OutgoingResponse.ContentType = "application/xml; charset=utf-8";
+            web.OutgoingResponse.ContentType = "text/xml; charset=utf-8";
             web.OutgoingResponse.StatusCode = HttpStatusCode.Accepted;
             return request.Method + " " + request.UserAgent;
         }
@@ -110,7 +110,7 @@ namespace CSharp.Library.Tests
                 {
                     Assert.Equal(HttpStatusCode.Accepted, response.StatusCode);
                     Assert.Equal("42", response.Headers["X-Item"]);
-                    Assert.StartsWith("application/xml", response.ContentType);
+                    Assert.StartsWith("text/xml", response.ContentType);
                     Assert.Contains("GET tests", reader.ReadToEnd());
                 }
             }
