@@ -70,6 +70,14 @@ namespace CSharp.Library.Tests
             return new Uri("http://127.0.0.1:" + port + "/items");
         }
 
+        private static WebServiceHost OpenWebHost(Uri address)
+        {
+            var host = new WebServiceHost(typeof(ItemService), address);
+            host.AddServiceEndpoint(typeof(IItemService), new WebHttpBinding(), "");
+            host.Open();
+            return host;
+        }
+
         private static object Resolver(ServiceEndpoint endpoint)
         {
             return endpoint.Contract.Operations.Find("GetItem").Behaviors
@@ -98,10 +106,8 @@ namespace CSharp.Library.Tests
         public void WebContextWrapperReadsTheRequestAndSetsTheResponse()
         {
             var address = FreeAddress();
-            using (var host = new WebServiceHost(typeof(ItemService), address))
+            using (OpenWebHost(address))
             {
-                host.AddServiceEndpoint(typeof(IItemService), new WebHttpBinding(), "");
-                host.Open();
                 var request = (HttpWebRequest)WebRequest.Create(address + "/items/42");
                 request.UserAgent = "tests";
 
@@ -120,11 +126,8 @@ namespace CSharp.Library.Tests
         public void OperationContextWrapperHandsOnTheCurrentContext()
         {
             var address = FreeAddress();
-            using (var host = new WebServiceHost(typeof(ItemService), address))
+            using (OpenWebHost(address))
             {
-                host.AddServiceEndpoint(typeof(IItemService), new WebHttpBinding(), "");
-                host.Open();
-
                 Assert.Contains("true", new WebClient().DownloadString(address + "/context"));
             }
             Assert.True(new ServiceSecurityContextWrapper(ServiceSecurityContext.Anonymous).IsAnonymous);
