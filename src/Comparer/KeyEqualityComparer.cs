@@ -59,7 +59,7 @@ namespace CSharp.Library.Comparer
                 return ((IEnumerable<object>)xKey).SequenceEqual((IEnumerable<object>)this.keyExtractor(y));
             }
 
-            return xKey.Equals(this.keyExtractor(y));
+            return object.Equals(xKey, this.keyExtractor(y));
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace CSharp.Library.Comparer
                 return ((IEnumerable<object>)objKey).Aggregate(0, (hash, item) => hash ^ item.GetHashCode());
             }
 
-            return objKey.GetHashCode();
+            return objKey == null ? 0 : objKey.GetHashCode();
         }
     }
 }

@@ -29,7 +29,7 @@ namespace CSharp.Library.Extensions
             {
                 return "";
             }
-            return bytes.ToString("#,### B");
+            return bytes.ToString("#,##0 B");
         }
     }
 }

@@ -295,6 +295,7 @@ namespace CSharp.Library.Log
             // Create mutex to lock file access
             var md5CryptoServiceProvider = new MD5CryptoServiceProvider();
             string guidStr = new Guid(md5CryptoServiceProvider.ComputeHash(Encoding.UTF8.GetBytes(completeFileName))).ToString("N"); 
+            md5CryptoServiceProvider.Dispose();
             using (Mutex mutex = new Mutex(false, guidStr))
             {
                 var mutexAccessRule = new MutexAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), MutexRights.FullControl, AccessControlType.Allow);

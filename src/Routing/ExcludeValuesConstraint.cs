@@ -15,7 +15,7 @@ namespace CSharp.Library.Routing
         
         public bool Match(HttpContextBase httpContext, Route route, string parameterName, RouteValueDictionary values, RouteDirection routeDirection)
         {
-            return !_excludeValues.Contains(values[parameterName].ToString(), System.StringComparer.InvariantCultureIgnoreCase);
+            return !_excludeValues.Contains(values[parameterName]?.ToString(), System.StringComparer.InvariantCultureIgnoreCase);
         }
     }
 }

@@ -17,7 +17,7 @@ namespace CSharp.Library.Tests
         }
 
         [Theory]
-        [InlineData(0L, " B")]
+        [InlineData(0L, "0 B")]
         [InlineData(1L, "1 KB")]
         [InlineData(1024L * 1024L, "1,024 KB")]
         [InlineData(1024L * 1024L + 1L, "2 MB")]
