@@ -15,13 +15,13 @@ namespace CSharp.Library.Resolver
 
         public void ApplyClientBehavior(OperationDescription description, ClientOperation proxy)
         {
-            DataContractSerializerOperationBehavior serializerBehavior = description.Behaviors.Find<DataContractSerializerOperationBehavior>() as DataContractSerializerOperationBehavior;
+            DataContractSerializerOperationBehavior serializerBehavior = description.Behaviors.Find<DataContractSerializerOperationBehavior>();
             serializerBehavior.DataContractResolver = new ProxyDataContractResolver();
         }
 
         public void ApplyDispatchBehavior(OperationDescription description, DispatchOperation dispatch)
         {
-            DataContractSerializerOperationBehavior serializerBehavior = description.Behaviors.Find<DataContractSerializerOperationBehavior>() as DataContractSerializerOperationBehavior;
+            DataContractSerializerOperationBehavior serializerBehavior = description.Behaviors.Find<DataContractSerializerOperationBehavior>();
             serializerBehavior.DataContractResolver = new ProxyDataContractResolver();
         }
 
